@@ -1,0 +1,93 @@
+using UnityEngine;
+using Photon.Pun;
+
+public class BuffManager : MonoBehaviour
+{
+    public static BuffManager Instance;
+    PhotonView pv;
+    public GameObject buffMenu;
+
+    public Node nodeToBuff;
+
+    void Awake()
+    {
+        Instance = this;
+        pv = GetComponent<PhotonView>();
+    }
+
+    public void AssignNodeToBuff(Node node)
+    {
+        nodeToBuff = node;
+    }
+
+    public void EnableSpawner()
+    {
+        if (pv.IsMine)
+        {
+            pv.RPC("RCS_Spawner", RpcTarget.All);
+        }
+    }
+
+    public void EnableSpeedBuff() //Hook this up to the speed buff button
+    {
+        pv.RPC("RCS_SpeedBuff", RpcTarget.All); //CAll this across the network so that other devices see it
+        if (pv.IsMine)
+        {
+            pv.RPC("RCS_SpeedBuff", RpcTarget.All);
+        }
+    }
+
+    public void EnableHealthBuff() //Hook this up to the health buff button
+    {
+        pv.RPC("RCS_HealthBuff", RpcTarget.All); //CAll this across the network so that other devices see it
+        if (pv.IsMine)
+        {
+            pv.RPC("RCS_HealthBuff", RpcTarget.All);
+        }
+    }
+
+    public void EnableDamageBuff() //Hook this up to the damage buff button
+    {
+        pv.RPC("RCS_DamageBuff", RpcTarget.All); //CAll this across the network so that other devices see it
+        if (pv.IsMine)
+        {
+            pv.RPC("RCS_DamageBuff", RpcTarget.All);
+        }
+    }
+
+    [PunRPC]
+    void RCS_SpeedBuff()
+    {
+        GameObject buffGo = PhotonNetwork.Instantiate("SpeedBuff", nodeToBuff.transform.position, Quaternion.identity);
+        buffGo.transform.parent = nodeToBuff.transform;
+
+        buffMenu.SetActive(false);
+    }
+
+    [PunRPC]
+    void RCS_HealthBuff()
+    {
+        GameObject buffGo = PhotonNetwork.Instantiate("HealthBuff", nodeToBuff.transform.position, Quaternion.identity);
+        buffGo.transform.parent = nodeToBuff.transform;
+
+        buffMenu.SetActive(false);
+    }
+
+    [PunRPC]
+    void RCS_DamageBuff()
+    {
+        GameObject buffGo = PhotonNetwork.Instantiate("DamageBuff", nodeToBuff.transform.position, Quaternion.identity);
+        buffGo.transform.parent = nodeToBuff.transform;
+
+        buffMenu.SetActive(false);
+    }
+
+    [PunRPC]
+    void RCS_Spawner()
+    {
+        GameObject buffGo = PhotonNetwork.Instantiate("Spawner", nodeToBuff.transform.position, Quaternion.identity);
+        buffGo.transform.parent = nodeToBuff.transform;
+
+        buffMenu.SetActive(false);
+    }
+}
