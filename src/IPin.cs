@@ -1,0 +1,8 @@
+public interface IPin
+{
+    float ActionAmount { get; set; }
+
+    Node parentNode { get; }
+
+    void PerfromAction();
+}
