@@ -30,7 +30,6 @@ public class BuffManager : MonoBehaviour
 
     public void EnableSpeedBuff() //Hook this up to the speed buff button
     {
-        pv.RPC("RCS_SpeedBuff", RpcTarget.All); //CAll this across the network so that other devices see it
         if (pv.IsMine)
         {
             pv.RPC("RCS_SpeedBuff", RpcTarget.All);
@@ -39,7 +38,6 @@ public class BuffManager : MonoBehaviour
 
     public void EnableHealthBuff() //Hook this up to the health buff button
     {
-        pv.RPC("RCS_HealthBuff", RpcTarget.All); //CAll this across the network so that other devices see it
         if (pv.IsMine)
         {
             pv.RPC("RCS_HealthBuff", RpcTarget.All);
@@ -48,7 +46,6 @@ public class BuffManager : MonoBehaviour
 
     public void EnableDamageBuff() //Hook this up to the damage buff button
     {
-        pv.RPC("RCS_DamageBuff", RpcTarget.All); //CAll this across the network so that other devices see it
         if (pv.IsMine)
         {
             pv.RPC("RCS_DamageBuff", RpcTarget.All);

@@ -49,9 +49,11 @@ public class CameraPan : MonoBehaviour
 
             //find the distance between the previous finger positions, then between the current ones
             Vector2 difference = finger0Pos - finger1Pos;
-            float currentMagnitude = difference.magnitude;
-            Vector2 previousDeltas = finger0.position - finger1.position;
-            float prevMagnitude = previousDeltas.magnitude;
+            float prevMagnitude = difference.magnitude;
+            Vector2 currentDeltas = finger0.position - finger1.position;
+            float currentMagnitude = currentDeltas.magnitude;
+
+            Zoom((currentMagnitude - prevMagnitude) * 0.01f);
         }
 
         else if (Input.GetMouseButton(0))
