@@ -95,7 +95,7 @@ public static class Program
         PhotonNetwork.Prefabs["MinionBlue"] = () =>
         {
             var minion = Prefab("MinionBlue");
-            minion.AddComponent<Collider>();
+            minion.AddComponent<Collider>().radius = 0.25f;
             minion.AddComponent<Unit>();
             return minion;
         };
@@ -128,7 +128,7 @@ public static class Program
     static GameObject BuffPin(string name, string stat)
     {
         var pin = Prefab(name);
-        pin.AddComponent<Collider>().radius = 1.8f;
+        pin.AddComponent<Collider>().radius = 2; //as large as its node's: a unit entering the node enters the pin, a ray hits the node made first
         pin.AddComponent<Buffs>().ActionAmount = 2;
         pin.GetComponent<PhotonView>().RPC("BuffStat", RpcTarget.All, stat);
         return pin;

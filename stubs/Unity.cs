@@ -221,7 +221,7 @@ namespace UnityEngine
     // A sphere: triggers when two overlap, hit by rays.
     public class Collider : Component
     {
-        public float radius = 0.5f;
+        public float radius;
     }
 
     public struct Ray

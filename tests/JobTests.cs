@@ -70,7 +70,8 @@ public class JobTests
         Assert.Same(otherPlayer, Nodes[4].Owner);
         Assert.False(Panel.activeSelf);
 
-        Run("down 0 0", "buff speed", "down 0 0");
+        Run("down 0 0", "buff speed", "down 5 0", "menu close", "down 0 0");
+        Assert.True(Nodes[0].IsSelected);
         Assert.False(Panel.activeSelf);
     }
 
