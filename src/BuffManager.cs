@@ -55,8 +55,11 @@ public class BuffManager : MonoBehaviour
     [PunRPC]
     void RCS_SpeedBuff()
     {
-        GameObject buffGo = PhotonNetwork.Instantiate("SpeedBuff", nodeToBuff.transform.position, Quaternion.identity);
-        buffGo.transform.parent = nodeToBuff.transform;
+        if (pv.IsMine)
+        {
+            GameObject buffGo = PhotonNetwork.Instantiate("SpeedBuff", nodeToBuff.transform.position, Quaternion.identity);
+            buffGo.transform.parent = nodeToBuff.transform;
+        }
 
         buffMenu.SetActive(false);
     }
@@ -64,8 +67,11 @@ public class BuffManager : MonoBehaviour
     [PunRPC]
     void RCS_HealthBuff()
     {
-        GameObject buffGo = PhotonNetwork.Instantiate("HealthBuff", nodeToBuff.transform.position, Quaternion.identity);
-        buffGo.transform.parent = nodeToBuff.transform;
+        if (pv.IsMine)
+        {
+            GameObject buffGo = PhotonNetwork.Instantiate("HealthBuff", nodeToBuff.transform.position, Quaternion.identity);
+            buffGo.transform.parent = nodeToBuff.transform;
+        }
 
         buffMenu.SetActive(false);
     }
@@ -73,8 +79,11 @@ public class BuffManager : MonoBehaviour
     [PunRPC]
     void RCS_DamageBuff()
     {
-        GameObject buffGo = PhotonNetwork.Instantiate("DamageBuff", nodeToBuff.transform.position, Quaternion.identity);
-        buffGo.transform.parent = nodeToBuff.transform;
+        if (pv.IsMine)
+        {
+            GameObject buffGo = PhotonNetwork.Instantiate("DamageBuff", nodeToBuff.transform.position, Quaternion.identity);
+            buffGo.transform.parent = nodeToBuff.transform;
+        }
 
         buffMenu.SetActive(false);
     }
@@ -82,8 +91,11 @@ public class BuffManager : MonoBehaviour
     [PunRPC]
     void RCS_Spawner()
     {
-        GameObject buffGo = PhotonNetwork.Instantiate("Spawner", nodeToBuff.transform.position, Quaternion.identity);
-        buffGo.transform.parent = nodeToBuff.transform;
+        if (pv.IsMine)
+        {
+            GameObject buffGo = PhotonNetwork.Instantiate("Spawner", nodeToBuff.transform.position, Quaternion.identity);
+            buffGo.transform.parent = nodeToBuff.transform;
+        }
 
         buffMenu.SetActive(false);
     }

@@ -25,7 +25,10 @@ public class MapGen : MonoBehaviour
         lostCityName = lostCity.name;
         fountainName = fountain.name;
 
-        ConfigMap();
+        if (PV.IsMine)
+        {
+            ConfigMap();
+        }
     }
 
     void ConfigMap()

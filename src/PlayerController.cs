@@ -38,7 +38,7 @@ public class PlayerController : MonoBehaviour
 
         if (Input.touches.Length > 0)
         {
-            if (Input.touches.Length > 0)
+            if (Input.touches[0].phase == TouchPhase.Began)
             {
                 firstTouch = Input.touches[0];
             }

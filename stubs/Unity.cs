@@ -59,7 +59,7 @@ namespace UnityEngine
         public static void LogWarning(object message) => Console.WriteLine(message);
     }
 
-    public enum TouchPhase { Ended, Canceled }
+    public enum TouchPhase { Began, Ended, Canceled }
 
     public struct Touch
     {

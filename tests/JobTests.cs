@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Photon.Pun;
 using UnityEngine;
 using Xunit;
@@ -42,6 +43,10 @@ public class JobTests
         Assert.Same(Nodes[5].transform, Program.Map.fountain.transform.parent);
         Assert.False(Shows(Program.Map.lostCity));
         Assert.False(Shows(Program.Map.fountain));
+
+        Program.Map.GetComponent<PhotonView>().IsMine = false;
+        typeof(MapGen).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Program.Map, null);
+        Assert.Single(Component.FindObjectsOfType<PunLostCity>());
     }
 
     [Fact]
@@ -109,6 +114,11 @@ public class JobTests
         Assert.Equal(1, Count(Nodes[0], "SpeedBuff"));
         Assert.Equal(1, Count(Nodes[1], "Spawner"));
         Assert.False(Panel.activeSelf);
+
+        var view = BuffManager.Instance.GetComponent<PhotonView>();
+        view.IsMine = false;
+        view.RPC("RCS_DamageBuff", RpcTarget.All);
+        Assert.Equal(0, Count(Nodes[1], "DamageBuff"));
     }
 
     [Fact]
