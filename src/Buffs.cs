@@ -15,7 +15,7 @@ public class Buffs : MonoBehaviour, IPin
 
     [SerializeField] STATS statToBuff;
 
-    public void PerfromAction()
+    public void PerformAction()
     {
     }
 

@@ -4,5 +4,5 @@ public interface IPin
 
     Node parentNode { get; }
 
-    void PerfromAction();
+    void PerformAction();
 }

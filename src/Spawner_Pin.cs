@@ -33,13 +33,13 @@ public class Spawner_Pin : MonoBehaviour, IPin
     private void Update()
     {
         if(owner.IsMine){
-            PerfromAction();
+            PerformAction();
         }
     }
 
     float nextSpawnTime;
 
-    public void PerfromAction()
+    public void PerformAction()
     {
         SpawnMinion();
     }
