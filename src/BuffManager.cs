@@ -24,7 +24,7 @@ public class BuffManager : MonoBehaviour
     {
         if (pv.IsMine)
         {
-            pv.RPC("RCS_Spawner", RpcTarget.All);
+            pv.RPC("RPC_Spawner", RpcTarget.All);
         }
     }
 
@@ -32,7 +32,7 @@ public class BuffManager : MonoBehaviour
     {
         if (pv.IsMine)
         {
-            pv.RPC("RCS_SpeedBuff", RpcTarget.All);
+            pv.RPC("RPC_SpeedBuff", RpcTarget.All);
         }
     }
 
@@ -40,7 +40,7 @@ public class BuffManager : MonoBehaviour
     {
         if (pv.IsMine)
         {
-            pv.RPC("RCS_HealthBuff", RpcTarget.All);
+            pv.RPC("RPC_HealthBuff", RpcTarget.All);
         }
     }
 
@@ -48,12 +48,12 @@ public class BuffManager : MonoBehaviour
     {
         if (pv.IsMine)
         {
-            pv.RPC("RCS_DamageBuff", RpcTarget.All);
+            pv.RPC("RPC_DamageBuff", RpcTarget.All);
         }
     }
 
     [PunRPC]
-    void RCS_SpeedBuff()
+    void RPC_SpeedBuff()
     {
         if (pv.IsMine)
         {
@@ -65,7 +65,7 @@ public class BuffManager : MonoBehaviour
     }
 
     [PunRPC]
-    void RCS_HealthBuff()
+    void RPC_HealthBuff()
     {
         if (pv.IsMine)
         {
@@ -77,7 +77,7 @@ public class BuffManager : MonoBehaviour
     }
 
     [PunRPC]
-    void RCS_DamageBuff()
+    void RPC_DamageBuff()
     {
         if (pv.IsMine)
         {
@@ -89,7 +89,7 @@ public class BuffManager : MonoBehaviour
     }
 
     [PunRPC]
-    void RCS_Spawner()
+    void RPC_Spawner()
     {
         if (pv.IsMine)
         {

@@ -117,7 +117,7 @@ public class JobTests
 
         var view = BuffManager.Instance.GetComponent<PhotonView>();
         view.IsMine = false;
-        view.RPC("RCS_DamageBuff", RpcTarget.All);
+        view.RPC("RPC_DamageBuff", RpcTarget.All);
         Assert.Equal(0, Count(Nodes[1], "DamageBuff"));
     }
 
